@@ -53,7 +53,6 @@ public static class Program {
             if (g.GetComponent<TMP_InputField>() is TMP_InputField f) s += " [" + f.text + "]";
             if (g.GetComponent<Image>() is Image im) s += Tint(im.color) + $" fill {im.fillAmount:0.##}" + (im.sprite ? " sprite " + im.sprite.name : "");
             if (g.GetComponent<SpriteRenderer>()?.sprite is Sprite sp) s += " sprite " + sp.name;
-            if (g.GetComponent<Animator>()?.floats is { } fl) s += " " + string.Join(" ", fl.Select(p => p.Key + "=" + p.Value));
             Console.WriteLine(s);
         }
     }
