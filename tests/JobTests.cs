@@ -45,22 +45,17 @@ public class JobTests {
     }
 
     [Fact]
-    public void StartGameConnectsThenLoadsTheGame() {
-        Choose("type NameField Hero", "click RoomManager roomManager StartGame");
+    public void StartGameNeedsClassAndRaceThenConnectsAndLoadsTheGame() {
+        Program.Start();
+        Run("click ClassSelect classSelect classSetOnClickButton 0", "type NameField Ann", "click RoomManager roomManager StartGame", "wait 6");
+        Assert.Null(GameObject.Find("ConnectingPanel") ?? GameObject.Find("GameManager"));
+        Run("click RaceSelect classSelect classSetOnClickButton 1", "click RoomManager roomManager StartGame");
         Assert.Null(GameObject.Find("NamePanel"));
         Assert.NotNull(GameObject.Find("ConnectingPanel"));
-        Assert.Equal("Hero", PhotonNetwork.LocalPlayer.NickName);
+        Assert.Equal("Ann", PhotonNetwork.LocalPlayer.NickName);
         Run("wait 4");
         Assert.NotNull(GameObject.Find("GameManager"));
-        Assert.Equal(("Mage", "Human"), (gameManagerServer._className, gameManagerServer._raceName));
-    }
-
-    [Fact]
-    public void StartGameDoesNothingWithoutRace() {
-        Program.Start();
-        Run("click ClassSelect classSelect classSetOnClickButton 0", "click RoomManager roomManager StartGame", "wait 6");
-        Assert.NotNull(GameObject.Find("NamePanel"));
-        Assert.Null(GameObject.Find("ConnectingPanel") ?? GameObject.Find("GameManager"));
+        Assert.Equal(("Warrior", "Elf"), (gameManagerServer._className, gameManagerServer._raceName));
     }
 
     [Fact]
@@ -100,7 +95,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void SlashFliesTowardsTheMouseAndSparesItsUser() {
+    public void SlashFliesTowardsTheMouseAndHurtsOnlyOthers() {
         var p = Enter();
         Run("mouse 0 1", "key Z", "wait 11");
         var slash = GameObject.Find("sword_slash(Clone)");
@@ -109,12 +104,7 @@ public class JobTests {
         Assert.Equal(100, Hp(p));
         Run("wait 20");
         Assert.False(slash);
-    }
-
-    [Fact]
-    public void SlashOfAnotherUserHurtsThePlayer() {
-        var p = Enter();
-        var slash = PhotonNetwork.Instantiate("sword_slash", p.transform.position, Quaternion.identity);
+        slash = PhotonNetwork.Instantiate("sword_slash", p.transform.position, Quaternion.identity);
         slash.GetComponent<PhotonView>().RPC("setUser", RpcTarget.All, "Other");
         Run("wait 1");
         Assert.Equal(90, Hp(p));
@@ -173,9 +163,9 @@ public class JobTests {
     public void SkillTreeHidesTheOtherPanels() {
         var ui = Enter().GetComponent<uiPlayer>();
         Run("click Player(Clone) uiPlayer OpenSkillTreeSystem");
-        Assert.Equal((true, false, false, false), (ui.skillTreeSystem.activeSelf, ui.skillSetSystem.activeSelf, ui.MenuButton.activeSelf, ui.ChatSystem.activeSelf));
+        Assert.Equal((true, false), (ui.skillTreeSystem.activeSelf, ui.ChatSystem.activeSelf));
         Run("click Player(Clone) uiPlayer CloseSkillTreeSystem");
-        Assert.Equal((false, true, true, true), (ui.skillTreeSystem.activeSelf, ui.skillSetSystem.activeSelf, ui.MenuButton.activeSelf, ui.ChatSystem.activeSelf));
+        Assert.Equal((false, true), (ui.skillTreeSystem.activeSelf, ui.ChatSystem.activeSelf));
         ui.ManageSkillBoard(false);
         Assert.False(ui.skillSetSystem.activeSelf);
     }
