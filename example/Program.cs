@@ -66,7 +66,7 @@ public static class Program {
         return g;
     }
 
-    static T Add<T>(string name, Transform parent = null) where T : Component, new() => Make(name, parent).AddComponent<T>();
+    static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component, new() => Make(name, parent, active).AddComponent<T>();
 
     static void Set(object target, string field, object value) {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
@@ -138,12 +138,10 @@ public static class Program {
         classes.enabled = false;
         classes.Player = setup;
         classes.classes = new[] { "Warrior", "Mage" }.Select(n => new classStruct { ClassName = n, skilltree = Make(n + "Tree") }).ToArray();
-        setup.cam = Add<Camera>("Camera", p.transform).gameObject;
-        setup.cam.SetActive(false);
+        setup.cam = Add<Camera>("Camera", p.transform, false).gameObject;
         setup.name_text = Add<TextMeshPro>("NameText", p.transform);
         hp.hpText = Add<TextMeshPro>("hpText", p.transform);
-        setup.textOnline = Add<TextMeshPro>("TextOnline", p.transform).gameObject;
-        setup.textOnline.SetActive(false);
+        setup.textOnline = Add<TextMeshPro>("TextOnline", p.transform, false).gameObject;
         var canvas = setup.inputerCanva = Make("Canvas", p.transform, false);
         ui.ChatSystem = Make("ChatSystem", canvas.transform);
         setup.inputField = Add<TMP_InputField>("ChatField", ui.ChatSystem.transform);
