@@ -155,7 +155,7 @@ public class JobTests {
         Assert.Equal((0, false, true), (p.GetComponent<movement>().speed, skillBoard.activeSelf, npc.dialogSoundEffect.isPlaying));
         Run("wait 100", "key Space", "wait 100");
         Assert.Equal((npc.contentText[1], false), (Text(board.Find("ContentText")), npc.dialogSoundEffect.isPlaying));
-        Run("key Space", "wait 1");
+        Run("key Z", "wait 30", "key Space", "wait 1");
         Assert.Equal((false, 5, true), (npc.dialogCanvas.activeSelf, p.GetComponent<movement>().speed, skillBoard.activeSelf));
     }
 

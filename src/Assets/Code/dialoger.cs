@@ -57,7 +57,7 @@ public class dialoger : MonoBehaviour
     }
 
     private void OnTriggerExit2D(Collider2D col) {
-        dialogCanvas.SetActive(false);
+        if(col == targetCol) dialogCanvas.SetActive(false);
         if(col.tag == "Player" && col.GetComponent<PhotonView>().IsMine){
             dialogCanvas.SetActive(false);
             targetCol = null;

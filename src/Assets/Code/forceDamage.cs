@@ -21,7 +21,7 @@ public class forceDamage : MonoBehaviour
     }
 
     private void OnTriggerEnter2D(Collider2D col){
-        if(col.GetComponent<health>() && col.GetComponent<PhotonView>().Owner.NickName != user){
+        if(col.GetComponent<health>() && col.GetComponent<PhotonView>().IsMine && col.GetComponent<PhotonView>().Owner.NickName != user){
             col.GetComponent<PhotonView>().RPC("takeDamage",RpcTarget.All,damage);
         }
     }
