@@ -57,7 +57,6 @@ public class dialoger : MonoBehaviour
     }
 
     private void OnTriggerExit2D(Collider2D col) {
-        if(col == targetCol) dialogCanvas.SetActive(false);
         if(col.tag == "Player" && col.GetComponent<PhotonView>().IsMine){
             dialogCanvas.SetActive(false);
             targetCol = null;
