@@ -23,7 +23,7 @@ public class classController : MonoBehaviour
     public void setContentOfSkillTree(string _className){
         foreach(classStruct currentClass in classes){
             if(currentClass.ClassName == _className){
-               var cloned = Instantiate(currentClass.skilltree, contentOfSkillTree.transform);
+               Instantiate(currentClass.skilltree, contentOfSkillTree.transform);
 
             }
         }

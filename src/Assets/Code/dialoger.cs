@@ -45,7 +45,6 @@ public class dialoger : MonoBehaviour
                
                 if(currentLine < contentText.Length-1){
                     currentLine +=1;
-                    var board = dialogCanvas.transform.Find("Frame").Find("board").gameObject;
                     displayContentText(contentText[currentLine]);
                 }else{
                     CloseDialog();

@@ -113,7 +113,7 @@ public class playerSetup : MonoBehaviour
         
         float rotateOnZ = Mathf.Atan2(diference.y,diference.x) * Mathf.Rad2Deg;
 
-        GameObject cBomb = PhotonNetwork.Instantiate("bomb",transform.position,Quaternion.AngleAxis(rotateOnZ, Vector3.forward));
+        PhotonNetwork.Instantiate("bomb",transform.position,Quaternion.AngleAxis(rotateOnZ, Vector3.forward));
 
         
     }
