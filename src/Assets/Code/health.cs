@@ -42,7 +42,7 @@ public class health : MonoBehaviour
         
         healthBarText.text = currenthp.ToString() + "/" + maxhp.ToString();
         
-        float followRatio = (float) currenthp/ (float) maxhp;
+        float followRatio = (float) currenthp/ maxhp;
         float showHpColor = Mathf.Clamp(followRatio,0f,0.73f);
         healthBar.color = new Color(0.73f,showHpColor,showHpColor);
         healthBar.fillAmount = Mathf.Lerp(healthBar.fillAmount, followRatio, timeLerp * Time.deltaTime);
