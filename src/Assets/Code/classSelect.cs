@@ -23,6 +23,6 @@ public class classSelect : MonoBehaviour
             btn.GetComponent<Image>().color = new Color(0.3f,0.3f,0.3f);
         }
 
-        buttons[index].GetComponent<Image>().color = new Color(1,1,1);
+        buttons[index].GetComponent<Image>().color = Color.white;
     }
 }
