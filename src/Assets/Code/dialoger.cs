@@ -64,7 +64,7 @@ public class dialoger : MonoBehaviour
 
     public void displayContentText(string _contentLine){
         StopAllCoroutines();
-        StartCoroutine(waitForSec(_contentLine));
+        StartCoroutine(typeContentText(_contentLine));
     }
 
     public void OpenDialog(GameObject player){
@@ -93,7 +93,7 @@ public class dialoger : MonoBehaviour
         
     }
 
-    private IEnumerator waitForSec(string _contentLine){
+    private IEnumerator typeContentText(string _contentLine){
         string _result = "";
         
         dialogSoundEffect.Play();

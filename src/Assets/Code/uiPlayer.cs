@@ -17,14 +17,14 @@ public class uiPlayer : MonoBehaviour
         skillTreeSystem.SetActive(false);
     }
 
-    public void ManageActiveAnyUI(bool _bool){
-        skillTreeSystem.SetActive(_bool);
-        skillSetSystem.SetActive(_bool);
-        MenuButton.SetActive(_bool);
-        ChatSystem.SetActive(_bool);
+    public void ManageActiveAnyUI(bool _active){
+        skillTreeSystem.SetActive(_active);
+        skillSetSystem.SetActive(_active);
+        MenuButton.SetActive(_active);
+        ChatSystem.SetActive(_active);
     }
 
-    public void ManageSkillBoard(bool _bool){
-        skillSetSystem.SetActive(_bool);
+    public void ManageSkillBoard(bool _active){
+        skillSetSystem.SetActive(_active);
     }
 }
